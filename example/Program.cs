@@ -10,6 +10,7 @@ static class Program
     static void Main(string[] args)
     {
         Game.InstallFolder = args[0];
+        int frames = int.Parse(args[1]);
         var script = new CarAliases.CarAliases();
         for (int step = 2; step < args.Length; step++)
         {
@@ -18,7 +19,7 @@ static class Program
             else if (args[step] != "T")
                 Script.Player.Character.CurrentVehicle = new Vehicle { Model = (Model)args[step] };
             Console.WriteLine("-- " + args[step]);
-            for (int frame = 0; frame < int.Parse(args[1]); frame++)
+            for (int frame = 0; frame < frames; frame++)
             {
                 Script.HeldKey = args[step] == "T" && frame == 0 ? Keys.T : Keys.None;
                 script.RaisePerFrameDrawing();

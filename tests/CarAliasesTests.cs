@@ -8,6 +8,7 @@ using Xunit;
 public class CarAliasesTests
 {
     static readonly string Folder = Path.Combine(Path.GetTempPath(), "CarAliasesTests");
+    static readonly string Scripts = Path.Combine(Folder, "scripts/CarAliases");
     static readonly string Shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../scripts/CarAliases/");
     static readonly string Screen = "{X=20,Y=20,Width=" + (SystemInformation.PrimaryMonitorSize.Width - 40)
         + ",Height=" + (SystemInformation.PrimaryMonitorSize.Height - 40) + "}";
@@ -15,8 +16,8 @@ public class CarAliasesTests
 
     static void Write(string name, string xml)
     {
-        Directory.CreateDirectory(Path.Combine(Folder, "scripts/CarAliases"));
-        File.WriteAllText(Path.Combine(Folder, "scripts/CarAliases", name), xml);
+        Directory.CreateDirectory(Scripts);
+        File.WriteAllText(Path.Combine(Scripts, name), xml);
     }
 
     static void Config(string padding = "20", string xAlign = "1", string family = "0", string size = "30", string upper = "0")
@@ -52,7 +53,7 @@ public class CarAliasesTests
     public void DrawsTheAliasOfAListedVehicleWithTheConfigStyle()
     {
         var script = Load();
-        File.Copy(Shipped + "CarAliases_Config.xml", Path.Combine(Folder, "scripts/CarAliases/CarAliases_Config.xml"), true);
+        File.Copy(Shipped + "CarAliases_Config.xml", Path.Combine(Scripts, "CarAliases_Config.xml"), true);
         Assert.Empty(Frames(script, "BANSHEE"));
         Assert.Equal(new[] { "Diablo | " + Screen + " | Center, Bottom | #FFCC00 | Arial 30 bold" }, Frames(script, "INFERNUS"));
     }
