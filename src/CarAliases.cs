@@ -81,7 +81,7 @@ namespace CarAliases
             "Niagara Solid",
             "Palatino Linotype",
             "Ravie",
-            "Thaoma",
+            "Tahoma",
             "Times New Roman",
             "Verdana" };
 
@@ -156,13 +156,9 @@ namespace CarAliases
                 int ToUpper = GetIntAttrib(ToUpperX[0].InnerXml.ToString(), 0);
                 int FontSizeXX = GetIntAttrib(FontSizeX[0].InnerXml.ToString(), 30);
 
-                // These flags are only ever set, never cleared, so after a frame reads 1 the style
-                // stays on until the script restarts.
-                if (BoldFont == 1)
-                    isBold = true;
+                isBold = (BoldFont == 1);
 
-                if (ItalicFont == 1)
-                    isItalic = true;
+                isItalic = (ItalicFont == 1);
 
                 // A font index outside the list keeps the last valid index, which starts at 0.
                 if ((SetFont >= 0) & (SetFont <= (fontfam.Count() - 1)))
@@ -175,7 +171,7 @@ namespace CarAliases
                 // Padding and alignment are accepted together or not at all; one value out of
                 // range restores every default, including top-left alignment.
                 if ((PLRX >= 0) & (PTBX >= 0) & (AlignX >= 0) & (AlignY >= 0)
-                    & (PLRX <= GetIntAttrib(MonSizeW, 800)) & (PTBX <= GetIntAttrib(MonSizeH, 600))
+                    & (PLRX * 2 <= GetIntAttrib(MonSizeW, 800)) & (PTBX * 2 <= GetIntAttrib(MonSizeH, 600))
                     & (AlignX <= 2) & (AlignY <= 2))
                 {
                     PaddingLeftRight = PLRX;
@@ -211,12 +207,11 @@ namespace CarAliases
                     // that match the same model are all drawn into the same rectangle.
                     if (veh.Model == (GTA.Model)CarModel[i])
                         {
-                            // This rewrites the stored name, so the uppercase form persists even
-                            // after ToUpper is set back to 0.
+                            string RealName = CarRealName[i];
                             if ( ToUpper == 1 )
-                                CarRealName[i] = CarRealName[i].ToUpper();
+                                RealName = RealName.ToUpper();
 
-                            d.Graphics.DrawText(CarRealName[i], rect, (HorizAlign | VertAlign ), ColorTranslator.FromHtml(ColorHex), font);
+                            d.Graphics.DrawText(RealName, rect, (HorizAlign | VertAlign ), ColorTranslator.FromHtml(ColorHex), font);
                         time_show_name_start++;
                     }
                 }
