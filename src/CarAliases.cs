@@ -26,14 +26,12 @@ namespace CarAliases
             if (attrib == null)
                 return defVal;
 
-            string s = attrib;
-
-            if (s == null || s == string.Empty)
+            if (attrib == string.Empty)
                 return defVal;
 
             int num = defVal;
 
-            int.TryParse(s, out num);
+            int.TryParse(attrib, out num);
 
             return num;
         }
