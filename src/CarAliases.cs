@@ -92,14 +92,11 @@ namespace CarAliases
             XmlNodeList OrigName = doc.GetElementsByTagName("OrigName");
             XmlNodeList OutPutName = doc.GetElementsByTagName("OutPutName");
 
-            var count_1 = doc.GetElementsByTagName("OrigName").Count;
-            var count_2 = doc.GetElementsByTagName("OutPutName").Count;
-
             // Names are paired by position, so the mapping is loaded only when both tag counts are
             // equal; otherwise it stays empty and nothing is ever drawn.
-            if (count_1 == count_2)
+            if (OrigName.Count == OutPutName.Count)
             {
-                for (i = 0; i < count_1; i++)
+                for (i = 0; i < OrigName.Count; i++)
                 {
                     CarModel.Add(OrigName[i].InnerXml.ToString());
                     CarRealName.Add(OutPutName[i].InnerXml.ToString());
